@@ -1,7 +1,5 @@
-using AliceSister;
 using CefSharp;
 using CefSharp.WinForms;
-using CefSharp.WinForms.Host;
 using Google.Apis.Safebrowsing.v4;
 using Google.Apis.Safebrowsing.v4.Data;
 using Google.Apis.Services;
@@ -86,20 +84,21 @@ namespace WebSailing
             PostDownEvent?.Invoke(this, e);
             Handled = e.Handled;
         }
+        event WSKeyEventHandler PostUpEvent;
         event WSKeyEventHandler IWSBrowser.KeyUp
         {
             add
             {
                 lock (objectLock)
                 {
-                    PostDownEvent += value;
+                    PostUpEvent += value;
                 }
             }
             remove
             {
                 lock (objectLock)
                 {
-                    PostDownEvent -= value;
+                    PostUpEvent -= value;
                 }
             }
         }
@@ -109,7 +108,7 @@ namespace WebSailing
             e.Key = key;
             e.Handled = false;
             e.Flags = flags;
-            PostDownEvent?.Invoke(this, e);
+            PostUpEvent?.Invoke(this, e);
             Handled = e.Handled;
         }
         CefState canJavaScript = CefState.Enabled;
@@ -294,6 +293,7 @@ namespace WebSailing
         private event EventHandler _TitleChanged;
         private void Browser_AddressChanged(object sender, AddressChangedEventArgs e)
         {
+            _AddressChanged?.Invoke(this, EventArgs.Empty);
             try
             {
                 string addesChangeUrl = e.Address;
@@ -783,7 +783,7 @@ namespace WebSailing
                 {
                     var Error_Code = e.ErrorCode.ToString();
                     var Error_Dec = e.ErrorText;
-                    var result = LoadErrorSwitcher.Switch(Error_Dec, Error_Code, e);
+                    var result = LoadErrorSwitcher.Switch(Error_Code, Error_Dec, e);
                     if (result.IsSlow) { return; }
                     onetimewhite = result.OnetimeWhite;
                     Error_Dec = result.Error_Dec;
@@ -822,6 +822,7 @@ namespace WebSailing
                 {
                     Title = (e.Title);
                 }
+                _TitleChanged?.Invoke(this, EventArgs.Empty);
                 this.Invoke(new MethodInvoker(() =>
                 {
                     if (def_hook_brows_title)

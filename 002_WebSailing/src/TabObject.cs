@@ -1,5 +1,4 @@
 using AliceScript;
-using CefSharp.DevTools.Accessibility;
 using Google.Apis.Util;
 using System;
 using System.Collections.Generic;
@@ -141,7 +140,7 @@ namespace WebSailing
             }
             else if(GoBack == false)
             {
-                Browser.Refresh();
+                Browser.Reload();
             }
             else
             {
