@@ -27,7 +27,7 @@ namespace WebSailing.Tests
             WaitLoaded(tab, TestServer.Url + "page");
             Assert.Equal("/page", tab.Parent.Text);
             Assert.Contains("Hello sailor", PageText(tab));
-            Assert.Equal(TestServer.Url + "page", form.textBox1.Text);
+            WaitFor(() => form.textBox1.Text == TestServer.Url + "page");
             Assert.Contains("address", raised);
             Assert.Contains("title", raised);
 

@@ -25,6 +25,9 @@ namespace WebSailing.Tests
 
         protected TestBase()
         {
+            // Mono makes a thread's message queue on its first use; a timer started before that
+            // never ticks.
+            Application.DoEvents();
             Directory.CreateDirectory(Dir);
             Environment.CurrentDirectory = Dir;
             WebSailingConfigManeger.InitSystemSettings();

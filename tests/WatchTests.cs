@@ -42,8 +42,7 @@ namespace WebSailing.Tests
             Exception error = null;
             var thread = new Thread(() =>
             {
-                // Mono's message queue for a thread is made on its first use, and a timer started
-                // before that never ticks; the helper's own process makes it at start.
+                // As in TestBase: the thread's message queue before the watchdog's timer.
                 System.Windows.Forms.Application.DoEvents();
                 try { action(); }
                 catch (Exception ex) { error = ex; }

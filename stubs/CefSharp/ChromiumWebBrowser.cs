@@ -121,10 +121,10 @@ namespace CefSharp.WinForms
             if (RequestHandler != null && RequestHandler.OnBeforeBrowse(this, this, this, request, true, false)) return;
             if (!Current(number)) return;
             string previous = Address;
+            SetLoading(true);
             Address = request.Url;
             AddressChanged?.Invoke(this, new AddressChangedEventArgs(this, Address));
             if (!Current(number)) return;
-            SetLoading(true);
             LoadHandler?.OnFrameLoadStart(this, new FrameLoadStartEventArgs(this, this, request.TransitionType, request.Url));
             bool disableDefaultHandling = false;
             var resourceHandler = RequestHandler?.GetResourceRequestHandler(this, this, this, request, true, false, null, ref disableDefaultHandling);
