@@ -36,6 +36,7 @@ namespace CefSharp.WinForms
             view.KeyDown += (s, e) => e.Handled = OnKey(KeyType.RawKeyDown, e);
             view.KeyUp += (s, e) => e.Handled = OnKey(KeyType.KeyUp, e);
             view.GotFocus += (s, e) => FocusHandler?.OnGotFocus(this, this);
+            view.ContextMenu = null;
             view.ContextMenuStrip = new ContextMenuStrip();
             view.ContextMenuStrip.Opening += MenuOpening;
         }
