@@ -61,7 +61,6 @@ namespace WebSailing
             }
             var settings = new CefSettings();
             settings.CachePath = Path.GetFullPath(GetWebSailingDirecttoryWithSpecified("UserData\\Cache"));
-            settings.AcceptLanguageList = LangageCode;
             settings.RegisterScheme(new CefCustomScheme { SchemeName = "websailing", SchemeHandlerFactory = new WebSailingSchemeHandlerFactory() });
             settings.RegisterScheme(new CefCustomScheme { SchemeName = "error", SchemeHandlerFactory = new WebSailingSchemeHandlerFactory() });
             Cef.Initialize(settings);

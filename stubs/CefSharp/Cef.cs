@@ -38,7 +38,6 @@ namespace CefSharp
     public class CefSettings
     {
         public string CachePath { get; set; }
-        public string AcceptLanguageList { get; set; }
         public List<CefCustomScheme> CefCustomSchemes { get; } = new List<CefCustomScheme>();
         public void RegisterScheme(CefCustomScheme scheme)
         {
