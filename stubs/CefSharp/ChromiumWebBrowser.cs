@@ -41,6 +41,7 @@ namespace CefSharp.WinForms
             view.ContextMenuStrip.Opening += MenuOpening;
         }
 
+        protected override System.Drawing.Size DefaultSize { get { return new System.Drawing.Size(300, 150); } }
         public IContextMenuHandler MenuHandler { get; set; }
         public IDownloadHandler DownloadHandler { get; set; }
         public IFindHandler FindHandler { get; set; }
@@ -78,6 +79,13 @@ namespace CefSharp.WinForms
             IsBrowserInitializedChanged?.Invoke(this, EventArgs.Empty);
             LifeSpanHandler?.OnAfterCreated(this, this);
             if (!string.IsNullOrEmpty(Address)) Load(Address);
+        }
+
+        /// <summary>Mono sizes a docked multi-line text box made before its window only once it has one.</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            PerformLayout();
         }
 
         /// <summary>Before the control has a window the address is kept and loaded once it has one.</summary>
@@ -118,7 +126,7 @@ namespace CefSharp.WinForms
 
         void Navigate(int number, Request request, bool addToHistory)
         {
-            if (!request.Url.Contains(":/") && !request.Url.StartsWith("about:")) request.Url = "http://" + request.Url;
+            if (!request.Url.Contains(":/") && !request.Url.StartsWith("about:") && !request.Url.StartsWith("data:")) request.Url = "http://" + request.Url;
             if (RequestHandler != null && RequestHandler.OnBeforeBrowse(this, this, this, request, true, false)) return;
             if (!Current(number)) return;
             string previous = Address;

@@ -205,7 +205,7 @@ namespace WSPlugin.SettingItems
         protected override void OnCreateControl()
         {
             base.OnCreateControl();
-            browser = new ChromiumWebBrowser("") { Dock = DockStyle.Fill };
+            browser = new ChromiumWebBrowser("") { Size = Size };
             browser.LoadHtml(Markup);
             Controls.Add(browser);
         }
