@@ -114,10 +114,7 @@ namespace WebSailing.Tests
 
         static string Start()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = ClosedPort();
             var listener = new HttpListener();
             string url = "http://127.0.0.1:" + port + "/";
             listener.Prefixes.Add(url);

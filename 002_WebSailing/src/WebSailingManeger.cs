@@ -61,8 +61,9 @@ namespace WebSailing
             }
             var settings = new CefSettings();
             settings.CachePath = Path.GetFullPath(GetWebSailingDirecttoryWithSpecified("UserData\\Cache"));
-            settings.RegisterScheme(new CefCustomScheme { SchemeName = "websailing", SchemeHandlerFactory = new WebSailingSchemeHandlerFactory() });
-            settings.RegisterScheme(new CefCustomScheme { SchemeName = "error", SchemeHandlerFactory = new WebSailingSchemeHandlerFactory() });
+            var pages = new WebSailingSchemeHandlerFactory();
+            settings.RegisterScheme(new CefCustomScheme { SchemeName = "websailing", SchemeHandlerFactory = pages });
+            settings.RegisterScheme(new CefCustomScheme { SchemeName = "error", SchemeHandlerFactory = pages });
             Cef.Initialize(settings);
         }
 
