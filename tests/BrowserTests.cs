@@ -1,6 +1,7 @@
 using AliceScript;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -158,6 +159,51 @@ namespace WebSailing.Tests
             Assert.True(form.IsDisposed);
         }
 
+        /// <summary>The window size that the engine hands to OnBeforePopup.</summary>
+        class PopupWindowInfo : CefSharp.IWindowInfo
+        {
+            public int Width { get; set; }
+            public int Height { get; set; }
+        }
+
+        [Fact]
+        public void PopupsAndFullScreenAsTheEngineAsksForThem()
+        {
+            var form = OpenWindow("websailing://home");
+            var tab = form.SelectedTab;
+            WaitLoaded(tab, "websailing://home");
+            bool noJavascriptAccess = false;
+            CefSharp.IWebBrowser newBrowser = null;
+            bool Ask(string url, CefSharp.WindowOpenDisposition disposition)
+            {
+                return tab.OnBeforePopup(tab.browser, tab.browser, tab.browser, url, "", disposition, true, null, new PopupWindowInfo(), new CefSharp.BrowserSettings(), ref noJavascriptAccess, out newBrowser);
+            }
+
+            Assert.True(Ask(TestServer.Url + "popup", CefSharp.WindowOpenDisposition.NewPopup));
+            var pop = Application.OpenForms.OfType<popup>().Single();
+            WaitFor(() => pop.textBox1.Text == TestServer.Url + "popup");
+            Assert.True(pop.panel1.Visible);
+            Assert.Null(newBrowser);
+
+            Assert.True(Ask(TestServer.Url + "tab", CefSharp.WindowOpenDisposition.NewForegroundTab));
+            Assert.Equal(2, form.tabControl1.TabCount);
+            Assert.NotSame(tab, form.SelectedTab);
+            Assert.Same(form.SelectedTab.browser, newBrowser);
+            WaitLoaded(form.SelectedTab, TestServer.Url + "tab");
+
+            WebSailingConfigManeger.m_config.Write("Navigator/Tabs/Popup/Block", "True", '/');
+            Ask(TestServer.Url + "blocked", CefSharp.WindowOpenDisposition.NewPopup);
+            Assert.Single(Application.OpenForms.OfType<popup>());
+            Assert.Equal("ポップアップがブロックされました", tab.Controls.OfType<downloadview>().Single().progressBar1.Text);
+
+            tab.browser.DisplayHandler.OnFullscreenModeChange(tab.browser, tab.browser, true);
+            Assert.Same(tab.FullScreenHost, tab.browser.Parent);
+            Assert.True(tab.FullScreenHost.Visible);
+            tab.browser.DisplayHandler.OnFullscreenModeChange(tab.browser, tab.browser, false);
+            Assert.True(tab.Contains(tab.browser));
+            Assert.False(tab.FullScreenHost.Visible);
+        }
+
         [Fact]
         public void KeyUpReachesOnlyKeyUpSubscribers()
         {
@@ -225,6 +271,26 @@ namespace WebSailing.Tests
             Assert.True(BrowserTab.IsUrlOfNet("example.com"));
             Assert.False(BrowserTab.IsUrlOfNet("example.com is down"));
             Assert.False(BrowserTab.IsUrlOfNet("sailing"));
+        }
+
+        [Fact]
+        public void StartClearsTheFilesOfTheTempFolderAndKeepsItsFolders()
+        {
+            string temp = Data("UserData\\temp");
+            File.WriteAllText(Path.Combine(temp, "old.tmp"), "old");
+            Directory.CreateDirectory(Path.Combine(temp, "kept"));
+            var program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebSailing.exe") + "\"") { UseShellExecute = false, WorkingDirectory = Dir });
+            try
+            {
+                WaitFor(() => !File.Exists(Path.Combine(temp, "old.tmp")), 30000);
+                Assert.True(Directory.Exists(Path.Combine(temp, "kept")));
+                Assert.False(program.HasExited);
+            }
+            finally
+            {
+                program.Kill();
+                program.WaitForExit();
+            }
         }
 
         [Fact]
