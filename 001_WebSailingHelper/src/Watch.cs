@@ -54,7 +54,7 @@ namespace WebSailingHelper
                 // Stopped before the kill and the dialog, because ShowDialog keeps pumping
                 // messages and the timer would otherwise keep firing during it.
                 ti.Stop();
-                if (ws.Responding == false)
+                if (ws.HasExited == false && ws.Responding == false)
                 {
                     try
                     {
@@ -78,14 +78,19 @@ namespace WebSailingHelper
                     c.ShowDialog();
                     Application.Exit();
                 }
+                else
+                {
+                    clash = 0;
+                    ti.Start();
+                }
             }
             else
             {
                 System.Diagnostics.Process[] pr = System.Diagnostics.Process.GetProcesses();
-                if (ws.Responding == true)
+                if (ws.HasExited || ws.Responding == true)
                 {
                     // Any responsive check resets the count, so only consecutive misses count
-                    // toward the threshold.
+                    // toward the threshold; a process that has exited is no miss.
                     clash = 0;
                 }
                 else
