@@ -58,6 +58,10 @@ namespace WebSailing.Tests
             WaitLoaded(form.SelectedTab, TestServer.Url + "history");
             WaitFor(() => File.ReadAllText(history) != "");
             Assert.StartsWith("<h4><a href=\"" + TestServer.Url + "history\">/history</a></h4>", File.ReadAllText(history));
+            Directory.Delete(Data("Extensions"), true);
+            var query = OpenWindow(TestServer.Url + "history?a=1&b=2");
+            WaitLoaded(query.SelectedTab, TestServer.Url + "history?a=1&b=2");
+            WaitFor(() => File.ReadAllText(history).StartsWith("<h4><a href=\"" + TestServer.Url + "history?a=1&amp;b=2\">/history?a=1&amp;b=2</a></h4>"));
 
             File.WriteAllText(history, "");
             var secret = OpenWindow(TestServer.Url + "secret", true);
@@ -121,10 +125,7 @@ namespace WebSailing.Tests
             var tab = OpenWindow(TestServer.Url + "save").SelectedTab;
             WaitLoaded(tab, TestServer.Url + "save");
             string path = Path.Combine(Dir, "page.wspage");
-            // What SavePage does once its dialog is answered.
-            tab.RH.Dump = true;
-            tab.RH.SavePath = path;
-            tab.browser.Reload(true);
+            tab.Save(path);
             WaitFor(() => File.Exists(path));
             Assert.Contains("<title>/save</title>", File.ReadAllText(path));
             Assert.False(tab.RH.Dump);
@@ -139,6 +140,12 @@ namespace WebSailing.Tests
             var form = OpenWindow("websailing://home");
             WaitFor(() => form.contextMenuStrip1.Items.Count == 1);
             Assert.Equal("サンプル", form.contextMenuStrip1.Items[0].Text);
+            form.contextMenuStrip1.Items[0].PerformClick();
+            var popup = Application.OpenForms.Cast<Form>().Single(f => f.Text == "サンプル");
+            // Its size follows each load of its page.
+            popup.Controls.OfType<CefSharp.WinForms.ChromiumWebBrowser>().Single().Reload();
+            WaitFor(() => popup.Height == 30);
+            Assert.Equal(0, form.SelectedTab.PageWidth);
         }
 
         [Fact]
@@ -174,9 +181,9 @@ namespace WebSailing.Tests
             WaitLoaded(tab, "websailing://home");
             bool noJavascriptAccess = false;
             CefSharp.IWebBrowser newBrowser = null;
-            bool Ask(string url, CefSharp.WindowOpenDisposition disposition)
+            bool Ask(string url, CefSharp.WindowOpenDisposition disposition, BrowserTab from = null)
             {
-                return tab.OnBeforePopup(tab.browser, tab.browser, tab.browser, url, "", disposition, true, null, new PopupWindowInfo(), new CefSharp.BrowserSettings(), ref noJavascriptAccess, out newBrowser);
+                return (from ?? tab).OnBeforePopup(tab.browser, tab.browser, tab.browser, url, "", disposition, true, null, new PopupWindowInfo(), new CefSharp.BrowserSettings(), ref noJavascriptAccess, out newBrowser);
             }
 
             Assert.True(Ask(TestServer.Url + "popup", CefSharp.WindowOpenDisposition.NewPopup));
@@ -190,6 +197,10 @@ namespace WebSailing.Tests
             Assert.NotSame(tab, form.SelectedTab);
             Assert.Same(form.SelectedTab.browser, newBrowser);
             WaitLoaded(form.SelectedTab, TestServer.Url + "tab");
+            tab.OnInternalPowup(TestServer.Url + "inner");
+            Assert.True(Ask(TestServer.Url + "tab2", CefSharp.WindowOpenDisposition.NewForegroundTab, form.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<BrowserTab>()).Single()));
+            Assert.Null(newBrowser);
+            Assert.Equal(2, form.tabControl1.TabCount);
 
             WebSailingConfigManeger.m_config.Write("Navigator/Tabs/Popup/Block", "True", '/');
             Ask(TestServer.Url + "blocked", CefSharp.WindowOpenDisposition.NewPopup);
@@ -291,6 +302,28 @@ namespace WebSailing.Tests
                 program.Kill();
                 program.WaitForExit();
             }
+        }
+
+        [Fact]
+        public void SecretStartWithNoTempFolderOpensAPrivateWindowAndEnds()
+        {
+            Directory.Delete(Data("UserData\\temp"), true);
+            BrowserTab opened = null;
+            new System.Threading.Thread(() =>
+            {
+                Form1 form;
+                while ((form = Application.OpenForms.OfType<Form1>().FirstOrDefault()) == null || !form.IsHandleCreated) System.Threading.Thread.Sleep(50);
+                form.BeginInvoke(new Action(() => { opened = form.SelectedTab; form.Close(); }));
+            }) { IsBackground = true }.Start();
+            try
+            {
+                typeof(Form1).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "/secret" } });
+            }
+            finally
+            {
+                typeof(WebSailingConfigManeger).GetProperty("IsSafeMode").SetValue(null, false);
+            }
+            Assert.True(opened.Private);
         }
 
         [Fact]

@@ -314,7 +314,7 @@ namespace WebSailing
                         ThreatEntryTypes = new List<string>() { @"URL" },
                         ThreatEntries = new List<ThreatEntry>()
                         {
-                            new ThreatEntry(){ Url= HttpUtility.UrlEncode(addesChangeUrl)}
+                            new ThreatEntry(){ Url= addesChangeUrl}
                         },
 
 
@@ -409,6 +409,7 @@ namespace WebSailing
                     ((ChromiumWebBrowser)sender).Load(@"error://SafeBrowsing_Warninng/" + URLErrorUtility.UrlEncode("安全ではないページです" + "\r\n" + errors + "\r\n" + "対象となるプラットフォーム" + platsome + "\r\n" + "対象のURL:" + e.Address + "\r\n" + "<a onclick=\"javascript: history.go(-1); \">安全なページに戻る</a>"));
                 }
                 catch { }
+                finally { Safebrowsing_SERVICE.Dispose(); }
             }
             catch { }
         }
@@ -579,11 +580,8 @@ namespace WebSailing
                 var response = await browserControl.EvaluateScriptAsync("document.body.clientWidth; ");
 
                 var js = response;
-                this.BeginInvoke(new Action(() =>
-                {
-                    willReturn = int.Parse((js.Result).ToString());
-                    busy = false;
-                }));
+                int.TryParse(Convert.ToString(js.Result), out willReturn);
+                busy = false;
             });
             do { } while (busy);
             return willReturn;
@@ -598,11 +596,8 @@ namespace WebSailing
                 var response = await browserControl.EvaluateScriptAsync("document.body.clientHeight; ");
 
                 var js = response;
-                this.BeginInvoke(new Action(() =>
-                {
-                    willReturn = int.Parse((js.Result).ToString());
-                    busy = false;
-                }));
+                int.TryParse(Convert.ToString(js.Result), out willReturn);
+                busy = false;
             });
             do { } while (busy);
             return willReturn;
@@ -662,10 +657,6 @@ namespace WebSailing
                 {
                     string ExtensionsPath = WebSailingManeger.GetWebSailingDirecttoryWithSpecified("Extensions");
                     ExtensionsPath = Path.GetFullPath(ExtensionsPath);
-                    if (!Directory.Exists(ExtensionsPath))
-                    {
-                        return;
-                    }
                     ExtensionHandler extensionHandlerx = new ExtensionHandler()
                     {
                         LoadExtensionPopup = (url, extension) =>
@@ -727,7 +718,10 @@ namespace WebSailing
                             return wb;
                         },
                     };
-                    browser.GetBrowserHost().RequestContext.LoadExtensionsFromDirectory(ExtensionsPath, extensionHandlerx);
+                    if (Directory.Exists(ExtensionsPath))
+                    {
+                        browser.GetBrowserHost().RequestContext.LoadExtensionsFromDirectory(ExtensionsPath, extensionHandlerx);
+                    }
                 }
             }
             IsLator = true;//二回目以降の実行を防止
@@ -746,7 +740,7 @@ namespace WebSailing
                         if (!browser.Address.StartsWith("websailing://"))
                         {
 
-                            File.WriteAllText(WebSailingManeger.GetWebSailingDirectory + "\\UserData\\history.wsc", "<h4><a href=\"" + browser.Address + "\">" + title + "</a></h4><p>" + dt.ToString("yyyy年MM月dd日 HH時mm分") + "</p>" + File.ReadAllText(WebSailingManeger.GetWebSailingDirectory + "\\UserData\\history.wsc"));
+                            File.WriteAllText(WebSailingManeger.GetWebSailingDirectory + "\\UserData\\history.wsc", "<h4><a href=\"" + HttpUtility.HtmlEncode(browser.Address) + "\">" + HttpUtility.HtmlEncode(title) + "</a></h4><p>" + dt.ToString("yyyy年MM月dd日 HH時mm分") + "</p>" + File.ReadAllText(WebSailingManeger.GetWebSailingDirectory + "\\UserData\\history.wsc"));
                         }
                         maenourl = browser.Address;
                     }
@@ -856,7 +850,7 @@ namespace WebSailing
                 CEFNewWindowEventHandler e = new CEFNewWindowEventHandler();
                 e.targetURL = targetUrl;
                 e.ForeGrand = targetDisposition == WindowOpenDisposition.NewForegroundTab;
-                NewWindow.Invoke(this, e);
+                NewWindow?.Invoke(this, e);
                 newBrowser = e.NewBrowser;
             }
             else
@@ -889,7 +883,7 @@ namespace WebSailing
                                 }
                                 else
                                 {
-                                    newb.Load(WebSailingConfigManeger.ReadSafeString("Navigator/Seartch/EngineUrl", "").Replace("%SQ%", HttpUtility.UrlEncode(url)));
+                                    newb.Load(WebSailingConfigManeger.ReadSafeString("Navigator/Seartch/EngineUrl", "https://google.com/search?q=%SQ%").Replace("%SQ%", HttpUtility.UrlEncode(url)));
                                 }
                             };
                             pop.button2.Click += (sender, e) =>
@@ -972,11 +966,9 @@ namespace WebSailing
         }
         public void Save(string path)
         {
-            try
-            {
-                SavePage();
-            }
-            catch { }
+            RH.Dump = true;
+            RH.SavePath = path;
+            browser.Reload(true);
         }
 
         private void Panel1_Paint(object sender, PaintEventArgs e)

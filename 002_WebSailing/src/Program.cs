@@ -177,10 +177,10 @@ namespace WebSailing
                     return;
                 }
             }
-            // In private mode the given address is replaced by the private start page.
+            // In private mode the private start page opens, in place of any given address.
             try
             {
-                if (url != "")
+                if (url != "" || private_mode)
                 {
                     if (!private_mode)
                     {
@@ -200,12 +200,16 @@ namespace WebSailing
             catch (Exception ex) {
                 var emmode = new EmergencyMode(ex);
                 emmode.ShowDialog();
+                CefSharp.Cef.Shutdown();
             }
             // Subdirectories of the temp folder are removed on exit, after the browser has closed;
             // the startup task only deletes files.
-            foreach (var dir in Directory.GetDirectories(WebSailingManeger.GetWebSailingDirecttoryWithSpecified("UserData\\temp")))
+            if (Directory.Exists(WebSailingManeger.GetWebSailingDirecttoryWithSpecified("UserData\\temp")))
             {
-                DirectoryPlus.DeleteAll(dir);
+                foreach (var dir in Directory.GetDirectories(WebSailingManeger.GetWebSailingDirecttoryWithSpecified("UserData\\temp")))
+                {
+                    DirectoryPlus.DeleteAll(dir);
+                }
             }
             WebSailingConfigManeger.SystemExit();
 

@@ -96,7 +96,7 @@ namespace WebSailing
         {
             Browser = browser;
             Go = go;
-            MinimumArgCounts = 0;
+            MinimumArgCounts = 1;
             Run += Browser_GoNavigateFunction_Run;
         }
 

@@ -10,7 +10,7 @@ using Google.Apis.Services;
 
 namespace Google.Apis.Safebrowsing.v4
 {
-    public class SafebrowsingService
+    public class SafebrowsingService : IDisposable
     {
         public SafebrowsingService(BaseClientService.Initializer initializer)
         {
@@ -18,6 +18,9 @@ namespace Google.Apis.Safebrowsing.v4
         }
 
         public ThreatMatchesResource ThreatMatches { get; }
+
+        /// <summary>Nothing to release: the stand-in opens no connection.</summary>
+        public void Dispose() { }
     }
 
     public class ThreatMatchesResource
