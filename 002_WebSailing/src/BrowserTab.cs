@@ -118,9 +118,7 @@ namespace WebSailing
             td.Filter = "WebSailingページ保存ファイル|*.wspage|すべてのファイル|*.*";
             if (td.ShowDialog() == DialogResult.OK)
             {
-                RH.Dump = true;
-                RH.SavePath = td.FileName;
-                browser.Reload(true);
+                Save(td.FileName);
             }
         }
         public BrowserTab(Form1 _Host, bool IsPrivate, string url = null)
