@@ -204,9 +204,10 @@ namespace WebSailing
             }
             // Subdirectories of the temp folder are removed on exit, after the browser has closed;
             // the startup task only deletes files.
-            if (Directory.Exists(WebSailingManeger.GetWebSailingDirecttoryWithSpecified("UserData\\temp")))
+            string tempdir = WebSailingManeger.GetWebSailingDirecttoryWithSpecified("UserData\\temp");
+            if (Directory.Exists(tempdir))
             {
-                foreach (var dir in Directory.GetDirectories(WebSailingManeger.GetWebSailingDirecttoryWithSpecified("UserData\\temp")))
+                foreach (var dir in Directory.GetDirectories(tempdir))
                 {
                     DirectoryPlus.DeleteAll(dir);
                 }
