@@ -50,7 +50,6 @@ namespace WebSailingHelper
 
             if (clash >= clashpointmax)
             {
-                System.Diagnostics.Process[] pr = System.Diagnostics.Process.GetProcesses();
                 // Stopped before the kill and the dialog, because ShowDialog keeps pumping
                 // messages and the timer would otherwise keep firing during it.
                 ti.Stop();

@@ -23,8 +23,7 @@ namespace WebSailing
             // written to OnetimeWhite, so an empty OnetimeWhite means no one-time allowance was
             // offered.
             string one = "";
-            var err_cr = e.ErrorCode;
-            switch (err_cr)
+            switch (e.ErrorCode)
             {
                 case CefErrorCode.Failed:
                     error_dec = "ページを読み込めませんでした";
