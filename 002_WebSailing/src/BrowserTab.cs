@@ -250,7 +250,7 @@ namespace WebSailing
                     try
                     {
                         var ww = (ChromiumWebBrowser)FullScreenHost.Controls[0];
-                        FullScreenHost.Controls.Remove((ChromiumWebBrowser)FullScreenHost.Controls[0]);
+                        FullScreenHost.Controls.Remove(ww);
                         Controls.Add(ww);
                         ww.Dock = DockStyle.Fill;
                         ww.BringToFront();
@@ -573,12 +573,11 @@ namespace WebSailing
         {
             int willReturn = 0;
             bool busy = true;
-            var t = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 var response = await browserControl.EvaluateScriptAsync("document.body.clientWidth; ");
 
-                var js = response;
-                int.TryParse(Convert.ToString(js.Result), out willReturn);
+                int.TryParse(Convert.ToString(response.Result), out willReturn);
                 busy = false;
             });
             do { } while (busy);
@@ -589,12 +588,11 @@ namespace WebSailing
         {
             int willReturn = 0;
             bool busy = true;
-            var t = Task.Run(async () =>
+            Task.Run(async () =>
             {
                 var response = await browserControl.EvaluateScriptAsync("document.body.clientHeight; ");
 
-                var js = response;
-                int.TryParse(Convert.ToString(js.Result), out willReturn);
+                int.TryParse(Convert.ToString(response.Result), out willReturn);
                 busy = false;
             });
             do { } while (busy);
@@ -668,7 +666,7 @@ namespace WebSailing
                                     ChromiumWebBrowser browserExtension = new ChromiumWebBrowser(url);
                                     browserExtension.MenuHandler = browser.MenuHandler;
                                     extextsx.Controls.Add(browserExtension);
-                                    extextsx.Show((IWin32Window)this);
+                                    extextsx.Show(this);
                                     browserExtension.LoadingStateChanged += delegate (object senderxx, LoadingStateChangedEventArgs exec)
                                     {
                                         System.Threading.Tasks.Task.Run(new Action(() =>
@@ -808,11 +806,11 @@ namespace WebSailing
             {
                 if (def_hook_brows_title)
                 {
-                    Title = (def_brows_title);
+                    Title = def_brows_title;
                 }
                 else
                 {
-                    Title = (e.Title);
+                    Title = e.Title;
                 }
                 _TitleChanged?.Invoke(this, EventArgs.Empty);
                 this.Invoke(new MethodInvoker(() =>
@@ -1195,7 +1193,7 @@ namespace WebSailing
             {
                 double l = 0;
                 bool busy = true;
-                var t = Task.Run(async () =>
+                Task.Run(async () =>
                 {
                     l = await browser.GetZoomLevelAsync();
                     busy = false;
