@@ -1069,9 +1069,6 @@ namespace WebSailing
                 OnInternalPowup(url);
             }
         }
-        const int WM_SYSCOMMANDX = 0x0112;
-        const int SC_MOVEX = 0xF010;
-        const int SC_SIZEX = 0xF000;
         [DllImport("User32.dll")]
         public static extern bool SetCapture(IntPtr hWnd);
         [DllImport("user32.dll")]
@@ -1104,7 +1101,7 @@ namespace WebSailing
         {
             SetCapture(((Label)sender).Parent.Parent.Handle);
             ReleaseCapture();
-            SendMessage(((Label)sender).Parent.Parent.Handle, WM_SYSCOMMANDX, SC_MOVE | 0x12, 0);
+            SendMessage(((Label)sender).Parent.Parent.Handle, WM_SYSCOMMAND, SC_MOVE | 0x12, 0);
         }
 
         private void Lb_Click(object sender, EventArgs e)
