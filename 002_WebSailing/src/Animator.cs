@@ -1,4 +1,3 @@
-using AliceScript;
 using System;
 using System.Windows.Forms;
 

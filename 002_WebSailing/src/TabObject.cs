@@ -1,8 +1,6 @@
 using AliceScript;
-using Google.Apis.Util;
 using System;
 using System.Collections.Generic;
-using WebSailing;
 
 
 

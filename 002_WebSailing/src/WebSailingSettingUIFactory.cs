@@ -1,4 +1,3 @@
-using Google.Apis.Util;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using WSOFT.Config;
 using WSOFT.Config.UI;
 using WSPlugin;
 using WSPlugin.SettingItems;
-using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 namespace WebSailing
 {
